@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.Timeline;
+
+/// <summary>
+/// Track for LBAudioEvent clips. The firing logic is inherited from EventTrack.
+/// </summary>
+[TrackColor(0.855f, 0.8623f, 0.870f)]
+[TrackClipType(typeof(LBAudioEvent))]
+public class LBAudioEventTrack : EventTrack
+{
+
+}
