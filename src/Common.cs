@@ -50,9 +50,9 @@ public class Common
     /// </summary>
     public static void SetUIAnchorOffsetByAds(string[] names)
     {
-        float offset = IsAdsReallyVisible() ? GetAdsRealSize().y : 0;
-        if (mLastAdsPosition == AdsPosition.Top)
-            offset = -offset;
+        float offset = 0;
+        if (IsAdsReallyVisible())
+            offset = mLastAdsPosition == AdsPosition.Top ? -GetAdsRealSize().y : GetAdsRealSize().y;
         GameObject root = GameObject.Find("UI Root");
         foreach (string name in names)
         {

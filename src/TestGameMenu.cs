@@ -25,8 +25,12 @@ public class TestGameMenu : MonoBehaviour
         WJUtils.FindComponent<UIButton>(gameObject, "Close").onClick.Add(new EventDelegate(this, "OnClickClose"));
     }
 
+    /// <summary>
+    /// Starts a game of the page, so that the page can finish it or go back.
+    /// </summary>
     void OnClickPage()
     {
+        Singleton<GameManager>.Instance.CurrentGame = new GameManager.GameInfo();
         LoadingScene.GotoScene(UIButton.current.name, "Loading2", 1.0f);
         Destroy(gameObject);
     }

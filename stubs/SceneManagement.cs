@@ -29,7 +29,6 @@ public static class SceneManager
     {
         public string scene;
         public LoadSceneMode mode;
-        public AsyncOperation operation;
     }
 
     static List<Load> sPending = new List<Load>();
@@ -52,9 +51,8 @@ public static class SceneManager
         Load load = new Load();
         load.scene = sceneName;
         load.mode = mode;
-        load.operation = new AsyncOperation();
         sPending.Add(load);
-        return load.operation;
+        return new AsyncOperation();
     }
 
     internal static void LoadPending()
@@ -74,7 +72,6 @@ public static class SceneManager
                 sActive = scene;
             if (sceneLoaded != null)
                 sceneLoaded(scene, load.mode);
-            load.operation.isDone = true;
         }
     }
 }

@@ -1,8 +1,8 @@
 // Stand-in for the Unity engine's core (UnityEngine), which cannot run here: GameObjects in a
 // hierarchy with their components and script messages, invokes and coroutines on the engine's
 // clock, Resources (JSON prefabs, CSV text), PlayerPrefs, Input, Screen, Camera, Texture2D, exposed
-// references and the math types. Only the members that the game's scripts call, plus the host hooks EngineLoop.Step,
-// Input.SetKeyUp and a settable Application.isPlaying.
+// references and the math types. Only the members that the game's scripts call, plus the host
+// hooks EngineLoop.Step, Input.SetKeyUp and a settable Application.isPlaying.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -630,7 +630,6 @@ public class WaitForSeconds : YieldInstruction
 
 public class AsyncOperation : YieldInstruction
 {
-    public bool isDone;
 }
 
 // Host hook: the host runs the engine one frame at a time.
