@@ -212,14 +212,6 @@ public sealed class GameObject : Object
         return default(T);
     }
 
-    public Component GetComponent(Type type)
-    {
-        foreach (Component c in mComponents)
-            if (type.IsInstanceOfType(c))
-                return c;
-        return null;
-    }
-
     public T AddComponent<T>() where T : Component
     {
         return (T)AddComponent(typeof(T));
