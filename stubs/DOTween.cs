@@ -14,7 +14,6 @@ public delegate void DOSetter<T>(T value);
 
 public enum Ease
 {
-    Linear,
     OutQuad,
     OutBack,
 }
@@ -137,14 +136,12 @@ public static class DOTween
         return s;
     }
 
+    // The game only kills without completing.
     public static int KillAll(bool complete)
     {
-        Tween[] all = sTweens.ToArray();
+        int count = sTweens.Count;
         sTweens.Clear();
-        if (complete)
-            foreach (Tween t in all)
-                t.Run(float.MaxValue);
-        return all.Length;
+        return count;
     }
 
     internal static void Tick(float deltaTime)
