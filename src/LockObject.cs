@@ -269,7 +269,7 @@ public class LockObject : DirtyObject
 
         // "new" badge: level-1 items never show it. Higher levels show it until SetItemOld stores
         // 0 under "is"+key+"New". A missing key defaults to 1, meaning still new.
-        if (mUnlockLevel > 0 && mCurState != State.LevelLock)
+        if (mUnlockLevel > 0 && mCurState != State.LevelLock && mLevelGo)
         {
             if (mUnlockLevel == 1)
                 mNewGo.SetActive(false);
@@ -283,7 +283,7 @@ public class LockObject : DirtyObject
     {
         // Clears the flag only while the badge is visible, so items that never showed it keep
         // their stored value.
-        if (mUnlockLevel > 1 && mCurState != State.LevelLock && mNewGo.activeSelf)
+        if (mUnlockLevel > 1 && mCurState != State.LevelLock && mNewGo && mNewGo.activeSelf)
         {
             PlayerPrefs.SetInt("is" + mGetFreeKey + "New", 0);
             mNewGo.SetActive(false);

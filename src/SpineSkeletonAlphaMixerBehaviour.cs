@@ -21,7 +21,7 @@ public class SpineSkeletonAlphaMixerBehaviour : PlayableBehaviour
         var r = playableHandle.Skeleton;
 
         // The starting alpha is captured on the first frame after the graph starts. OnGraphStop
-        // clears the flag so the next play captures it again.
+        // restores it and clears the flag so the next play captures it again.
         if (!m_FirstFrameHappened)
         {
             defaultAlpha = r.A;
@@ -54,10 +54,16 @@ public class SpineSkeletonAlphaMixerBehaviour : PlayableBehaviour
                 contributingInputs++;
 
         }
+
+        // Outside all clips the skeleton gets back the alpha captured on the first frame.
+        if (contributingInputs == 0)
+            r.A = defaultAlpha;
     }
 
     public override void OnGraphStop(Playable playable)
     {
+        if (m_FirstFrameHappened && playableHandle != null)
+            playableHandle.Skeleton.A = defaultAlpha;
         m_FirstFrameHappened = false;
     }
 }

@@ -3,13 +3,14 @@ using Xunit;
 
 public class LockTests : EngineTest
 {
-    internal static LockObject Item(string key, bool managed)
+    internal static LockObject Item(string key, bool managed, bool withLevel = true)
     {
         GameObject go = new GameObject("item");
         go.SetActive(false);
-        foreach (string name in new string[] { "Lock", "GetFree", "level", "new" })
+        foreach (string name in withLevel ? new string[] { "Lock", "GetFree", "level", "new" } : new string[] { "Lock", "GetFree" })
             new GameObject(name).transform.parent = go.transform;
-        new GameObject("num").AddComponent<UILabel>().transform.parent = go.transform.Find("level");
+        if (withLevel)
+            new GameObject("num").AddComponent<UILabel>().transform.parent = go.transform.Find("level");
         LockObject item = go.AddComponent<LockObject>();
         item.isControlByManager = managed;
         go.SetActive(true);
@@ -96,10 +97,12 @@ public class LockTests : EngineTest
         PlayerPrefs.SetInt("HouseLevel", 2);
         LockObject item = Item("sticker_crown", false);
         LockObject levelOne = Item("sticker_heart", false);
+        LockObject noLevel = Item("sticker_crown", false, false);
         Run(0.1f);
         Assert.True(Shows(item, "new"));
         Assert.False(Shows(levelOne, "new"));
         item.SetItemOld();
+        noLevel.SetItemOld();
         Assert.False(Shows(item, "new"));
         Run(0.1f);
         Assert.False(Shows(Item("sticker_crown", false), "new"));

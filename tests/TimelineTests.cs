@@ -90,10 +90,16 @@ public class TimelineTests : EngineTest
         SpinePlayableHandleBase handle = new GameObject("Spine").AddComponent<SpinePlayableHandleBase>();
         PlayableDirector director = Director(timeline);
         director.SetGenericBinding(track, handle);
+        handle.Skeleton.A = 0.2f;
         director.Play();
         Run(1);
         Assert.Equal(0.5f, handle.Skeleton.A, 2);
         Run(0.5f);
         Assert.Equal(0.75f, handle.Skeleton.A, 2);
+        director.Stop();
+        Assert.Equal(0.2f, handle.Skeleton.A, 2);
+        director.Play();
+        Run(2.5f);
+        Assert.Equal(0.2f, handle.Skeleton.A, 2);
     }
 }
