@@ -62,7 +62,7 @@ public class SpineSkeletonAlphaMixerBehaviour : PlayableBehaviour
 
     public override void OnGraphStop(Playable playable)
     {
-        if (m_FirstFrameHappened && playableHandle != null)
+        if (playableHandle != null)
             playableHandle.Skeleton.A = defaultAlpha;
         m_FirstFrameHappened = false;
     }
