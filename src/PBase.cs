@@ -161,7 +161,7 @@ public abstract class PBase : MonoBehaviour
 		}
 		
 		mGameMenu = NGUITools.AddChild (GameObject.Find ("UI Root"),
-			Resources.Load ("UI/GeneralUI/Prefabs/PopupMenu") as GameObject) as GameObject;
+			Resources.Load ("UI/GeneralUI/Prefabs/PopupMenu") as GameObject);
 		mGameMenu.name = "GameMenu";
 		
 		PopupMenu popMenu = mGameMenu.GetComponent<PopupMenu> ();
@@ -175,7 +175,7 @@ public abstract class PBase : MonoBehaviour
 			GameObject.Destroy (mSnapshot.gameObject);
 		}
 		
-		GameObject snap = NGUITools.AddChild (GameObject.Find ("UI Root"), Resources.Load ("UI/GeneralUI/Prefabs/Snapshot") as GameObject) as GameObject;
+		GameObject snap = NGUITools.AddChild (GameObject.Find ("UI Root"), Resources.Load ("UI/GeneralUI/Prefabs/Snapshot") as GameObject);
 		snap.name = "Snapshot";
 		mSnapshot = snap.GetComponent<Snapshot> ();
 		mSnapshot.OnClickClose += this.OnSnapshotClickClose;
@@ -192,7 +192,7 @@ public abstract class PBase : MonoBehaviour
 
 		string path = "UI/GeneralUI/Prefabs/SnapshotWaterMark";
 		
-		mSnapshotWaterMark = NGUITools.AddChild (GameObject.Find ("UI Root"), Resources.Load (path) as GameObject) as GameObject;
+		mSnapshotWaterMark = NGUITools.AddChild (GameObject.Find ("UI Root"), Resources.Load (path) as GameObject);
 		mSnapshotWaterMark.name = "SnapshotWaterMark";
 		mSnapshotWaterMark.SetActive (false);
 		UIAnchor anchor = CandyUtils.FindGameObject (mSnapshotWaterMark, "WatermarkAnc").GetComponent<UIAnchor> ();
@@ -211,7 +211,7 @@ public abstract class PBase : MonoBehaviour
 		string path = "UI/GeneralUI/Prefabs/NextBtn";
 		
 		GameObject next = Resources.Load (path) as GameObject;
-		mNextBtn = NGUITools.AddChild (GameObject.Find ("UI Root/Screen_TopRight"), next) as GameObject;
+		mNextBtn = NGUITools.AddChild (GameObject.Find ("UI Root/Screen_TopRight"), next);
 		//每个关卡编辑好TopRight的NextButton，把NextButton在Prefabs/NextBtn的transform值记在自己
 		//记录这个点用来动画新创建的NextButton
 		mNextBtn.transform.localPosition = next.transform.localPosition;
@@ -438,7 +438,7 @@ public abstract class PBase : MonoBehaviour
 			GameObject.Destroy (mGameMenu);
 		}
 		
-		mGameMenu = NGUITools.AddChild (GameObject.Find ("UI Root/Screen_TopLeft"), Resources.Load (prefabName) as GameObject) as GameObject;
+		mGameMenu = NGUITools.AddChild (GameObject.Find ("UI Root/Screen_TopLeft"), Resources.Load (prefabName) as GameObject);
 		mGameMenu.name = "GameMenu";
 		
 		WJUtils.FindGameObjectByName (mGameMenu, "Back").GetComponent<UIButton> ().onClick.Add (new EventDelegate (this, "OnClickGoback"));
@@ -489,7 +489,7 @@ public abstract class PBase : MonoBehaviour
 				// When the camera rect is narrowed, only the camera's horizontal strip is kept.
 				// For example, with a 1000 px screen, x = 0.1 and width = 0.8, the strip starts at
 				// 100 px and is 800 px wide, at full height.
-				Rect bouns = new Rect (Screen.width * customCamRect.x, 0, Screen.width * customCamRect.width, (float)Screen.height);
+				Rect bouns = new Rect (Screen.width * customCamRect.x, 0, Screen.width * customCamRect.width, Screen.height);
 				tex2d = WJUtils.ClipCaptureScreenTexture ((int)bouns.x, (int)bouns.y, (int)bouns.width, (int)bouns.height);
 			}
 				
@@ -752,7 +752,7 @@ public abstract class PBase : MonoBehaviour
 			
 			Rect customCamRect = Camera.main.rect;
 			if (customCamRect.width != 1) {
-				Rect bouns = new Rect (Screen.width * customCamRect.x, 0, Screen.width * customCamRect.width, (float)Screen.height);
+				Rect bouns = new Rect (Screen.width * customCamRect.x, 0, Screen.width * customCamRect.width, Screen.height);
 				tex2d = WJUtils.ClipCaptureScreenTexture ((int)bouns.x, (int)bouns.y, (int)bouns.width, (int)bouns.height);
 			}
 				
