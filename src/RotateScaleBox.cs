@@ -175,14 +175,14 @@ public class RotateScaleBox : MonoBehaviour {
     /// </summary>
     void ScaleDelegate_OnTouchBegin(NGUIEventDelegate sender)
     {
-        startBtnScale = scaleBoxTrans.transform.localScale;
+        startBtnScale = scaleBoxTrans.localScale;
         lastDegrees = rotateTrans.eulerAngles.z;
     }
 
     void ScaleDelegate_OnMoving(NGUIEventDelegate sender)
     {
-        Vector2 pos = scaleBoxTrans.transform.position;
-        Vector2 rotatePos = rotateTrans.transform.position;
+        Vector2 pos = scaleBoxTrans.position;
+        Vector2 rotatePos = rotateTrans.position;
         Vector2 touchBeginPos = UICamera.mainCamera.ScreenToWorldPoint(sender.PixelTouchBeginPos);
         float distance1 = Vector2.Distance(touchBeginPos, pos);
 
@@ -244,8 +244,8 @@ public class RotateScaleBox : MonoBehaviour {
     {
         Destroy(targetGo.GetComponent<NGUIEventDelegate>());
         UISprite sprite = targetGo.GetComponent<UISprite>();
-        DOTween.ToAlpha(() => { return sprite.GetComponent<UISprite>().color; },
-            x => { sprite.GetComponent<UISprite>().color = x; },
+        DOTween.ToAlpha(() => { return sprite.color; },
+            x => { sprite.color = x; },
             0, 0.2f).OnComplete(() => NGUITools.Destroy(targetGo));
         Destroy(gameObject);
     }
