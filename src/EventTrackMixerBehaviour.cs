@@ -20,9 +20,6 @@ public class EventTrackMixerBehaviour : PlayableBehaviour
             var input = (ScriptPlayable<EventTrackBehaviour>)playable.GetInput(i);
             var behaviour = input.GetBehaviour();
 
-            double start = _clips[i].start;
-            double duration = _clips[i].duration;
-
             behaviour.Trigger(currentTime, _clips[i].start);
         }
     }

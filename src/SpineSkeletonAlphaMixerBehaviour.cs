@@ -18,19 +18,18 @@ public class SpineSkeletonAlphaMixerBehaviour : PlayableBehaviour
         // Does nothing when the binding is not a SpinePlayableHandleBase.
         if (playableHandle == null) { return; }
 
-        var r = playableHandle.Skeleton;
+        var skeleton = playableHandle.Skeleton;
 
         // The starting alpha is captured on the first frame after the graph starts. OnGraphStop
         // restores it and clears the flag so the next play captures it again.
         if (!m_FirstFrameHappened)
         {
-            defaultAlpha = r.A;
+            defaultAlpha = skeleton.A;
             m_FirstFrameHappened = true;
         }
 
         int inputCount = playable.GetInputCount();
 
-        float totalWeight = 0f;
         float greatestWeight = 0f;
         int contributingInputs = 0;
 
@@ -43,12 +42,10 @@ public class SpineSkeletonAlphaMixerBehaviour : PlayableBehaviour
 
             var normalizedTime = (float)inputPlayable.GetTime() / (float)inputPlayable.GetDuration();
 
-            totalWeight += inputWeight;
-
             // greatestWeight stays 0, so every input with positive weight writes alpha, and the
             // last such input in order wins.
             if (inputWeight > greatestWeight)
-                r.A = Mathf.Lerp(input.alphaFrom, input.alphaTo, (float)inputPlayable.GetTime () / (float)inputPlayable.GetDuration ());
+                skeleton.A = Mathf.Lerp(input.alphaFrom, input.alphaTo, normalizedTime);
 
             if (!Mathf.Approximately(inputWeight, 0f))
                 contributingInputs++;
@@ -57,7 +54,7 @@ public class SpineSkeletonAlphaMixerBehaviour : PlayableBehaviour
 
         // Outside all clips the skeleton gets back the alpha captured on the first frame.
         if (contributingInputs == 0)
-            r.A = defaultAlpha;
+            skeleton.A = defaultAlpha;
     }
 
     public override void OnGraphStop(Playable playable)
